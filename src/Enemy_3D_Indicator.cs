@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Each frame, this object is placed at CustomShaders.sectionPoint.
+/// </summary>
+public class Enemy_3D_Indicator: MonoBehaviour
+{
+    void  Update ()
+    {
+        transform.position = CustomShaders.sectionPoint;
+	}
+	void LateUpdate () 
+    {
+        transform.rotation = Quaternion.LookRotation(transform.position - CustomShaders.sectionPoint);
+    }
+}
