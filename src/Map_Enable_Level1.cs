@@ -17,6 +17,7 @@ public class Map_Enable_Level1 : MonoBehaviour
         // survives the menu change.
         SinglePlayer_Score.singlePlayer_Score.CampaignScore_Completed[0] = true;
         SinglePlayer_Score.singlePlayer_Score.Save();
+        PlayerPrefsX.SetBool("TutorialCompleted", true);
         PhotonNetworkManager.photonNetworkManager.SingleMenu();
     }
 

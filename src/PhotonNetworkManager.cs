@@ -1167,6 +1167,11 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 		
 		currentScene = "level_" + level;
 
+		if(SceneTracker.instance != null)
+		{
+			SceneTracker.instance.DestroySceneObjects();
+		}
+
 		StartCoroutine(AsynchronousLoad(currentScene));
 		
 		MENU_SINGLE									.SetActive(false);

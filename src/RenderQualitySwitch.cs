@@ -22,9 +22,17 @@ public class RenderQualitySwitch : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Empty body, so the chosen level changes nothing yet.
+    /// Applies and saves the level (1 low to 4 highest); the chosen level's button is left
+    /// non-interactable.
     /// </summary>
     public void ChangeQuality(int requestedQuality)
     {
+        quality = requestedQuality;
+        QualitySettings.SetQualityLevel(quality);
+        PlayerPrefs.SetInt("Quality", quality);
+        lowButton.interactable = quality != 1;
+        medButton.interactable = quality != 2;
+        highButton.interactable = quality != 3;
+        highestButton.interactable = quality != 4;
     }
 }

@@ -13,6 +13,7 @@ public class SceneTracker : MonoBehaviour {
 
     void Start () {
         instance = this;
+        UpdateList();
     }
 	
 	public void UpdateList()
