@@ -6,7 +6,7 @@ using static Host.Build;
 
 namespace Host
 {
-    static class Prefabs
+    public static class Prefabs
     {
         public static GameObject PlayerMech, Avatar, Infantry, Tank, Walker, EnemyGun, Projectile, Explosion, HitNumber, RepairCrate, AmmoCrate;
 
@@ -128,6 +128,8 @@ namespace Host
         static void EnemyHealth(GameObject root, GameObject model, bool despawnOnDead, float maxHealth)
         {
             root.tag = "Enemy";
+            // Enemies are the master client's, like every view placed by the game rather than a player.
+            Add<PhotonView>(root);
             Add<NavMeshAgent>(root, "speed", 0.8f);
             Add<AudioSource>(root);
             GameObject ui = Obj("HealthUI", root, 0, 1.2f, 0);

@@ -219,12 +219,19 @@ namespace Host
 
             GameObject objective = Obj("Objective", null, 0, 0, 16);
             objective.tag = "Enemy";
+            Add<PhotonView>(objective);
             Add<BoxCollider>(objective, "size", new Vector3(1, 2, 1));
             GameObject objectiveModel = Obj("ObjectiveModel", objective);
             Mesh(objectiveModel);
             GameObject objectiveUi = Obj("HealthUI", objective, 0, 2.5f, 0);
             Add<Health>(objective, "health", 1000f, "maxHealth", 1000f, "UI", objectiveUi, "healthDisplayImage", Add<Image>(objectiveUi),
                 "explosion", Prefabs.Explosion, "aliveModel", objectiveModel, "faceCameraHit", Prefabs.HitNumber);
+            // A weak spot on top of the objective passes its hits on, doubled.
+            GameObject weakSpot = Obj("WeakSpot", objective, 0, 1.3f, 0);
+            weakSpot.tag = "Enemy";
+            Add<BoxCollider>(weakSpot, "size", new Vector3(0.4f, 0.4f, 0.4f));
+            Add<Health>(weakSpot, "faceCameraHit", Prefabs.HitNumber);
+            Add<SendHitMessage>(weakSpot, "rigidBody", Add<Rigidbody>(objective), "hitMultiplier", 2f);
             GameObject pylon = Obj("Pylon", null, 1.5f, 0, 16);
             Mesh(pylon);
             Add<LinkDestroy>(objective, "linkedObject", new[] { pylon });

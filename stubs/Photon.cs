@@ -170,8 +170,15 @@ public class NetworkingPeer
 
 public class PhotonView : MonoBehaviour
 {
-    public PhotonPlayer owner;
+    PhotonPlayer instantiatedBy;
     public int viewID;
+
+    /// <summary>The player who instantiated it; a view placed in a scene belongs to the master client.</summary>
+    public PhotonPlayer owner
+    {
+        get { return instantiatedBy ?? PhotonNetwork.masterClient; }
+        internal set { instantiatedBy = value; }
+    }
 
     /// <summary>Offline everything is mine; an owned view is mine when I own it; a scene view when I am master.</summary>
     public bool isMine
@@ -179,7 +186,7 @@ public class PhotonView : MonoBehaviour
         get
         {
             if (PhotonNetwork.offlineMode) return true;
-            if (owner != null) return owner == PhotonNetwork.player;
+            if (instantiatedBy != null) return instantiatedBy == PhotonNetwork.player;
             return PhotonNetwork.isMasterClient;
         }
     }

@@ -180,6 +180,7 @@ namespace UnityEngine
             touchingOrder.Clear();
             frame = 0;
             Time.Reset();
+            Random.Reset();
             PlayerPrefs.DeleteAll();
             Input.Reset();
             Shader.ResetGlobals();

@@ -297,6 +297,9 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random();
 
+        // A reset engine draws the same numbers again, so runs can be repeated.
+        internal static void Reset() { random = new System.Random(0); }
+
         public static float value { get { return (float)random.NextDouble(); } }
 
         public static float Range(float min, float max) { return min + (max - min) * value; }

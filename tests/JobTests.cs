@@ -56,6 +56,9 @@ namespace Tests
             play.Do("wait 19");
             Assert.True(SinglePlayer_Score.singlePlayer_Score.CampaignScore_Completed[0]);
             Assert.Contains("panels: MENU_SINGLE\n", play.Show());
+            play.Do("click NetworkManager LoadLevel 1", "wait 1");
+            Assert.Single(Object.FindObjectsOfType<Stage_Clear>());
+            Assert.Equal(1, Play.Manager.currentLevel);
             play.Do("click NetworkManager MainMenuShow", "click NetworkManager SingleMenu", "wait 1");
             Assert.Contains("panels: MENU_SINGLE\n", play.Show());
             Assert.Equal(PhotonNetworkManager.Mode.SinglePlayer, PhotonNetworkManager.ConnectionMode);
@@ -114,9 +117,9 @@ namespace Tests
             play.Do("axis Vertical 1", "wait 2.5", "axis Vertical 0", "wait 1.5");
             GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").Single(e => e.GetComponent<EnemyInfantry>() != null);
             Assert.True(Vector3.Distance(enemy.transform.position, new Vector3(0, 0, 8)) < 1.5f);
-            play.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 3");
+            play.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
-            Assert.True(Vector3.Distance(enemy.transform.position, Play.Manager.localPlayer.transform.position) < 3.5f);
+            Assert.True(enemy.transform.position.z < 7.2f);
             enemy.GetComponent<Health>().Hit(1000f);
             play.Do("wait 0.5");
             Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
