@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Host
 {
-    static class Build
+    public static class Build
     {
         public const int IgnoreRaycast = 2;
         public const int Ground = 8;

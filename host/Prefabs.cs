@@ -160,19 +160,16 @@ namespace Host
             GameObject model = Obj("Model", root);
             Mesh(model);
             GameObject turret = Obj("Turret", model);
-            GameObject muzzle0 = Obj("Muzzle", turret, 0.15f, 0, 0.5f);
-            GameObject muzzle1 = Obj("Muzzle", turret, -0.15f, 0, 0.5f);
+            GameObject muzzle0 = Obj("Muzzle", turret, 0.15f, 0, 0.6f);
+            GameObject muzzle1 = Obj("Muzzle", turret, -0.15f, 0, 0.6f);
             Mesh(muzzle0);
             Mesh(muzzle1);
             GameObject tracks = Obj("Tracks", model);
             Mesh(tracks);
-            GameObject wheel = Obj("Wheel", model, 0, 0.1f, 0.4f);
-            Animator animator = Add<Animator>(model);
             EnemyHealth(root, model, true, 1000f);
             Add<EnemyTank>(root, "turret", turret, "moveAudio", root, "projectilePrefab", EnemyGun, "muzzle", new[] { muzzle0, muzzle1 },
                 "shadowLayerMask", GroundOnly, "weaponAmount", 30f, "ammo", 30f);
             Add<Scroll_Tracks_NavAgentVelocity>(tracks, "navMeshAgent", root);
-            Add<Rotate_Wheels>(wheel, "animator", animator);
         }
 
         static void BuildWalker(GameObject root)

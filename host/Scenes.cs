@@ -317,7 +317,8 @@ namespace Host
             GameObject shield = Obj("GuardShield", guard);
             Mesh(shield);
             GameObject model = Obj("GuardModel", guard);
-            Add<Animator>(model);
+            Animator animator = Add<Animator>(model);
+            Add<Rotate_Wheels>(Obj("GuardWheel", model, 0, -0.4f, 0.3f), "animator", animator);
             GameObject turret = Obj("GuardTurret", model);
             GameObject[] barrels = { Obj("GuardBarrel0", turret, 0.25f, 0, 0.7f), Obj("GuardBarrel1", turret, -0.25f, 0, 0.7f) };
             foreach (GameObject barrel in barrels)

@@ -1,5 +1,6 @@
 // One short test a job (GAPS.md section 6), played through the host's scenes and commands.
 using System.Linq;
+using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -250,6 +251,8 @@ namespace Tests
             play.Do("click NetworkManager MainMenuShow", "click NetworkManager MenuScore");
             Text top = Play.Find("Scores1to5").GetComponent<Text>();
             Assert.StartsWith(SystemInfo.deviceName.PadRight(12).Substring(0, 12) + "\n120", top.text);
+            play.Do("wait 0.2");
+            Assert.InRange(Play.Find("ScoreGlow0").GetComponent<Image>().color.a, 0.55f, 0.8f);
             play.Do("click MENU_SCORE UpdateScores");
             Assert.StartsWith(SystemInfo.deviceName.PadRight(12).Substring(0, 12) + "\n300", top.text);
         }
@@ -263,7 +266,7 @@ namespace Tests
             play.Do("click NetworkManager CreateNewMultiGame 1", "wait 2");
             Assert.Contains("panels: MENU_MULTI_WAIT\n", play.Show());
             Assert.Equal(1, Play.Manager.currentLevel);
-            Assert.NotNull(Play.Manager.localAvatar);
+            Assert.Equal(SystemInfo.deviceName, Play.Manager.localAvatar.GetComponentInChildren<TextMesh>().text);
             play.Do("peer join Alice");
             Assert.Equal(2, PhotonNetwork.playerList.Length);
             play.Do("peer leave Alice");
@@ -282,7 +285,9 @@ namespace Tests
             play.Do("wait 316");
             Assert.Contains("MENU_LEVELCLEAR", play.Show());
             Assert.Equal(100, PlayerPrefs.GetInt("MultiScore"));
-            Assert.Contains("Alice", Play.Find("PlayerList") == null ? Play.Manager.multiplayers[1] : Play.Find("PlayerList").GetComponent<Text>().text);
+            string rows = Engine.Objects.Single(o => o.name == "PlayerList").GetComponent<Text>().text;
+            Assert.StartsWith(SystemInfo.deviceName.ShortUserName() + "\n Score: 5\nAlice\n Score: 0\n", rows);
+            Assert.EndsWith("000", rows);
         }
 
         [Fact]
@@ -349,6 +354,12 @@ namespace Tests
             int renders = mapCamera.renderCount;
             play.Do("wait 1");
             Assert.InRange(mapCamera.renderCount - renders, 8, 12);
+            Assert.InRange(Play.Find("MapPanel").transform.position.z, -0.5f, -0.01f);
+            Camera background = Play.Find("MapBGCamera").GetComponent<Camera>();
+            Host.Build.Set(background.GetComponent<MapBG>(), "RefreshImage", true);
+            play.Do("wait 0.05");
+            Assert.Equal(1, background.renderCount);
+            Assert.Null(background.targetTexture);
             play.Do("click MapCamera TakeObjectiveTexture");
             Assert.Same(Map_Refresh.ObjectiveRenderTexture, Play.Find("MapObjective").GetComponent<RawImage>().texture);
             Assert.Equal(new Vector3(0, 0, 16), Play.Find("ObjectiveCamera").transform.position);
@@ -358,11 +369,18 @@ namespace Tests
         public void Culling_SphereSectionFadesInAndHidesFarObjects()
         {
             Play play = new Play();
-            play.Campaign(1);
+            play.Campaign(3);
             Assert.Equal(1f, Sphere_Section.sphere_Section.lerp);
-            Assert.Equal(5f, CustomShaders.cullingOffset, 3);
+            Assert.Equal(4f, CustomShaders.cullingOffset, 3);
+            Assert.True(Shader.IsKeywordEnabled("CLIP_SPHERE"));
             Assert.True(Play.Find("Rock2").GetComponent<Renderer>().enabled);
             Assert.False(Play.Find("Rock5").GetComponent<Renderer>().enabled);
+            Assert.False(RayCast_Pointer.raycastPointer.hit);
+            Play.Find("Objective").transform.position = Play.Find("Hand").transform.position + new Vector3(0, 0, 2);
+            play.Do("wait 0.1");
+            Assert.Same(Play.Find("Objective").GetComponent<Collider>(), RayCast_Pointer.raycastPointer.hitObject);
+            Play.Manager.localPlayer.transform.position = new Vector3(3, 0, 3);
+            play.Do("wait 1");
             Assert.NotNull(Play.Find("LampLight"));
             Play.Manager.localPlayer.transform.position = new Vector3(0, 0, -10);
             play.Do("wait 2");
@@ -370,6 +388,13 @@ namespace Tests
             Assert.Null(Play.Find("LampLight"));
             Assert.False(Play.Find("ChimneySmoke").GetComponent<ParticleSystem>().isPlaying);
             Assert.Equal(CustomShaders.sectionPoint, Play.Find("Indicator").transform.position);
+            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
+            play.Do("wait 1");
+            EnemyWalker walker = Object.FindObjectsOfType<EnemyWalker>().Single();
+            Assert.True(walker.GetComponentInChildren<Renderer>().enabled);
+            walker.transform.position = new Vector3(0, 0, 12);
+            play.Do("wait 0.3");
+            Assert.False(walker.GetComponentInChildren<Renderer>().enabled);
         }
 
         [Fact]
@@ -384,6 +409,16 @@ namespace Tests
             Assert.Equal(camera.position, Play.Find("Horizon").transform.position);
             Assert.Equal(camera.rotation, Play.Find("Compass").transform.rotation);
             Assert.Same(Camera.main, Play.Find("CURVEDUI").GetComponent<Canvas>().worldCamera);
+            Assert.Null(Play.Find("NameTag"));
+            Play.Find("Objective").GetComponent<Health>().Hit(10f);
+            play.Do("wait 0.05");
+            Transform hit = Object.FindObjectsOfType<FaceCameraHit>().Single().transform;
+            Assert.True(Vector3.Angle(hit.forward, hit.position - camera.position) < 1f);
+            play.Do("click NetworkManager PauseMenu");
+            play.Do("wait 0.05");
+            Assert.False(Play.Find("Compass").GetComponent<SpriteRenderer>().enabled);
+            play.Do("click NetworkManager GameMenu", "axis HorizontalR 1", "wait 0.5", "axis HorizontalR 0", "click CameraRig ResetCamera");
+            Assert.Equal(Quaternion.identity, GameCameraRigTrack.instance.transform.rotation);
         }
 
         [Fact]
@@ -396,6 +431,9 @@ namespace Tests
             Assert.InRange(Vector3.Angle(radar * Vector3.forward, Play.Find("Radar").transform.forward), 80f, 100f);
             Assert.NotEqual(new Vector3(-5, 2, 10), Play.Find("Drone").transform.position);
             Assert.InRange(Play.Find("Flyer").transform.position.y, 1.75f, 2.25f);
+            Play.Manager.localPlayer.transform.position = new Vector3(-3, 0, 6);
+            play.Do("wait 1");
+            Assert.NotEqual(Quaternion.identity, Play.Find("GuardWheel").transform.localRotation);
             Play.Find("Objective").GetComponent<Health>().Hit(1000f);
             play.Do("wait 0.3");
             Energy_Dome dome = Object.FindObjectsOfType<Energy_Dome>().Single();

@@ -114,6 +114,51 @@ namespace Tests
         }
     }
 
+    public class EnemyRules
+    {
+        [Fact]
+        public void TankChasesFiresFromAlternatingBarrelsAndGoesBackToThePool()
+        {
+            Play play = new Play();
+            play.Campaign(2);
+            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
+            play.Do("wait 1");
+            EnemyTank tank = Object.FindObjectsOfType<EnemyTank>().Single();
+            Material tracks = tank.transform.FindChild("Model").FindChild("Tracks").GetComponent<Renderer>().material;
+            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 6.5f);
+            play.Do("wait 1.5");
+            Assert.True(tank.transform.position.z < 8f);
+            Assert.NotEqual(0f, tracks.GetTextureOffset("_MainTex").y);
+            Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
+            Renderer[] muzzles = tank.GetComponentsInChildren<Renderer>().Where(r => r.name == "Muzzle").ToArray();
+            Assert.All(muzzles, m => Assert.True(m.enabled));
+            tank.GetComponent<Health>().Hit(1000f);
+            play.Do("wait 0.2");
+            Assert.False(tank.gameObject.activeSelf);
+            Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
+        }
+
+        [Fact]
+        public void WalkerDiesInPlaceWithoutItsTurret()
+        {
+            Play play = new Play();
+            play.Campaign(3);
+            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
+            play.Do("wait 1");
+            EnemyWalker walker = Object.FindObjectsOfType<EnemyWalker>().Single();
+            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 6.5f);
+            play.Do("wait 1.5");
+            Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
+            walker.GetComponent<Health>().Hit(1500f);
+            play.Do("wait 0.5");
+            Assert.True(walker.gameObject.activeSelf);
+            Assert.False(walker.enabled);
+            Assert.Null(walker.transform.FindChild("Model").FindChild("Turret"));
+            Assert.True(walker.transform.FindChild("Model").GetComponent<Animator>().applyRootMotion);
+            Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
+        }
+    }
+
     public class PlayerHealthRules
     {
         [Fact]
@@ -205,6 +250,7 @@ namespace Tests
             Play play = Connected();
             play.Do("click NetworkManager CreateNewMultiGame 1", "wait 2", "peer join Alice", "click NetworkManager StartMatch",
                 "click NetworkManager SelectCharacter 0", "click NetworkManager RespawnPlayer", "wait 2.5");
+            Assert.Equal(Play.Find("MatchSpawn0").transform.position, Play.Manager.localPlayer.transform.position);
             Play.Manager.localPlayer.SendMessage("Hit", 1000f);
             play.Do("wait 0.1");
             Assert.Contains("info: Mech Destroyed", play.Show());
