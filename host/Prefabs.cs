@@ -116,8 +116,8 @@ namespace Host
             GameObject turret = Obj("Turret", character);
             GameObject barrelMesh = Obj("BarrelMesh", turret);
             Mesh(barrelMesh);
-            GameObject barrel0 = Obj("Barrel0", turret, 0.2f, 0, 0.4f);
-            GameObject barrel1 = Obj("Barrel1", turret, -0.2f, 0, 0.4f);
+            GameObject barrel0 = Obj("Barrel0", turret, 0.15f, 0, 0.4f);
+            GameObject barrel1 = Obj("Barrel1", turret, -0.15f, 0, 0.4f);
             Add<Character_Spec>(character, "weaponAmount", ammo, "weaponReload", 2f, "fireRate", fireRate,
                 "driveSpeed", speed, "walkSpeed", speed / 2, "barrelMesh", new[] { barrelMesh },
                 "barrelPosition", new[] { barrel0, barrel1 }, "animator", character, "turretRotation", turret);
@@ -142,11 +142,11 @@ namespace Host
 
         static void BuildInfantry(GameObject root)
         {
-            Add<CapsuleCollider>(root, "radius", 0.2f, "height", 0.8f);
+            Add<CapsuleCollider>(root, "radius", 0.3f, "height", 0.8f);
             GameObject model = Obj("Model", root);
             Add<Animator>(model);
             Mesh(model);
-            GameObject muzzle = Obj("Muzzle", model, 0, 0, 0.3f);
+            GameObject muzzle = Obj("Muzzle", model, 0, 0, 0.4f);
             Mesh(muzzle);
             GameObject blood = Obj("Blood", root);
             EnemyHealth(root, model, true, 500f);

@@ -160,9 +160,11 @@ namespace Host
             }
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
+                // Mechs keep their health in Player_SyncHealth, other enemies in Health.
+                Player_SyncHealth mechHealth = enemy.GetComponent<Player_SyncHealth>();
                 Health health = enemy.GetComponent<Health>();
                 screen.Append("enemy ").Append(enemy.name).Append(' ').Append(Position(enemy.transform.position))
-                    .Append(health == null ? "" : " health " + Number(health.health)).Append('\n');
+                    .Append(mechHealth != null ? " health " + Number(mechHealth.health) : health == null ? "" : " health " + Number(health.health)).Append('\n');
             }
             return screen.ToString();
         }

@@ -18,13 +18,20 @@ public class dreamloLeaderBoard : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes the board, best first, into scoreBoardSinglePlayer: name padded and cut to 12, newline, score;
-    /// rows past the board's end are emptied.
+    /// Writes the board into scoreBoardSinglePlayer.
     /// </summary>
     public void LoadScores()
     {
+        WriteRows(boardName, PhotonNetworkManager.photonNetworkManager.scoreBoardSinglePlayer);
+    }
+
+    /// <summary>
+    /// Writes a board, best first, into rows as the platform callbacks do: name padded and cut to 12,
+    /// newline, score; rows past the board's end are emptied.
+    /// </summary>
+    public static void WriteRows(string boardName, string[] rows)
+    {
         (string name, int score)[] scores = DreamloService.GetScores(boardName);
-        string[] rows = PhotonNetworkManager.photonNetworkManager.scoreBoardSinglePlayer;
 
         for (int i = 0; i < rows.Length; i++)
         {

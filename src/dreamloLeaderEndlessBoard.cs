@@ -18,24 +18,10 @@ public class dreamloLeaderEndlessBoard : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes the board, best first, into scoreBoardEndlessPlayer: name padded and cut to 12, newline, score;
-    /// rows past the board's end are emptied.
+    /// Writes the board into scoreBoardEndlessPlayer.
     /// </summary>
     public void LoadScores()
     {
-        (string name, int score)[] scores = DreamloService.GetScores(boardName);
-        string[] rows = PhotonNetworkManager.photonNetworkManager.scoreBoardEndlessPlayer;
-
-        for (int i = 0; i < rows.Length; i++)
-        {
-            if (i < scores.Length)
-            {
-                rows[i] = scores[i].name.PadRight(12).Substring(0, 12) + "\n" + scores[i].score.ToString();
-            }
-            else
-            {
-                rows[i] = string.Empty;
-            }
-        }
+        dreamloLeaderBoard.WriteRows(boardName, PhotonNetworkManager.photonNetworkManager.scoreBoardEndlessPlayer);
     }
 }

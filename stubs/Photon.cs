@@ -117,7 +117,6 @@ public class Room
     public bool IsOpen { get; set; }
     public bool IsVisible { get; set; }
     public byte MaxPlayers { get; set; }
-    public int PlayerCount { get { return players.Count; } }
 
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     internal PhotonPlayer master;

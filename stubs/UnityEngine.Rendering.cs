@@ -43,11 +43,8 @@ namespace UnityEngine
         }
 
         public static void SetGlobalFloat(string name, float value) { floats[PropertyToID(name)] = value; }
-        public static float GetGlobalFloat(string name) { float v; return floats.TryGetValue(PropertyToID(name), out v) ? v : 0f; }
         public static void SetGlobalColor(string name, Color value) { colors[PropertyToID(name)] = value; }
-        public static Color GetGlobalColor(string name) { Color v; return colors.TryGetValue(PropertyToID(name), out v) ? v : new Color(0, 0, 0, 0); }
         public static void SetGlobalVector(string name, Vector3 value) { vectors[PropertyToID(name)] = value; }
-        public static Vector3 GetGlobalVector(string name) { Vector3 v; return vectors.TryGetValue(PropertyToID(name), out v) ? v : Vector3.zero; }
         public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { keywords.Remove(keyword); }
         public static bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
@@ -178,7 +175,6 @@ namespace UnityEngine
         [NonSerialized] int emitted;
 
         public bool isPlaying { get { return playing; } }
-        public int particleCount { get { return emitted; } }
 
         public void Play() { playing = true; }
         public void Stop() { playing = false; }

@@ -20,8 +20,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data != null ? data.name : null; } }
         public int buildIndex { get { return data != null ? data.buildIndex : -1; } }
-        public bool isLoaded { get { return data != null && SceneManager.loaded.Contains(data); } }
-        public bool IsValid() { return data != null; }
 
         // Objects of this scene without a parent.
         public GameObject[] GetRootGameObjects()
@@ -91,7 +89,6 @@ namespace UnityEngine.SceneManagement
         }
 
         // The first loaded scene still loaded; objects made at run time go there.
-        public static Scene GetActiveScene() { return new Scene(ActiveSceneData()); }
 
         internal static SceneData ActiveSceneData() { return loaded.Count > 0 ? loaded[0] : null; }
 

@@ -88,22 +88,21 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayerMech_DrivesTurnsCameraFiresReloadsHitsAndCloaks()
+        public void PlayerMech_DrivesTurnsCameraFiresHitsAndCloaks()
         {
             Play play = new Play();
             play.Campaign(1);
             MechPlayerController mech = Play.Manager.localPlayer;
             Material tracks = mech.transform.FindChild("Character0").FindChild("Tracks").GetComponent<Renderer>().material;
-            play.Do("axis Vertical 1", "wait 4", "axis Vertical 0");
-            Assert.InRange(mech.transform.position.z, 5f, 6.5f);
+            play.Do("axis Vertical 1", "wait 2.5", "axis Vertical 0");
+            Assert.InRange(mech.transform.position.z, 3.5f, 4f);
             Assert.NotEqual(0f, tracks.GetTextureOffset("_MainTex").y);
             Assert.True(Vector3.Distance(GameCameraRigTrack.instance.transform.position, mech.transform.position) < 0.5f);
             play.Do("axis HorizontalR 1", "wait 0.5", "axis HorizontalR 0");
             Assert.InRange(GameCameraRigTrack.instance.transform.rotation.eulerAngles.y, 20f, 40f);
             play.Do("axis HorizontalR -1", "wait 0.5", "axis HorizontalR 0", "press Fire", "wait 1");
             Assert.InRange(mech.ammo, 24, 26);
-            play.Do("wait 5");
-            Assert.True(Stage_Clear.stageClear.killedEnemies >= 1);
+            Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
             play.Do("release Fire", "press Cloak", "wait 0.1", "release Cloak");
             Assert.Equal("Cloaked", mech.tag);
             mech.SendMessage("Hit", 10f);
