@@ -387,9 +387,7 @@ namespace Tests
             Assert.Null(Play.Find("LampLight"));
             Assert.False(Play.Find("ChimneySmoke").GetComponent<ParticleSystem>().isPlaying);
             Assert.Equal(CustomShaders.sectionPoint, Play.Find("Indicator").transform.position);
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 1");
-            EnemyWalker walker = Object.FindObjectsOfType<EnemyWalker>().Single();
+            EnemyWalker walker = play.Spawned<EnemyWalker>();
             Assert.True(walker.GetComponentInChildren<Renderer>().enabled);
             walker.transform.position = new Vector3(0, 0, 12);
             play.Do("wait 0.3");

@@ -51,6 +51,20 @@ namespace Tests
 
         public static GameObject Find(string name) => GameObject.Find(name);
 
+        /// <summary>Puts the mech at (x, 0, z) and lets that many seconds run.</summary>
+        public void Teleport(float x, float z, float seconds)
+        {
+            Manager.localPlayer.transform.position = new Vector3(x, 0, z);
+            Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>Brings the mech within range of the north spawner and returns the enemy it spawns.</summary>
+        public T Spawned<T>() where T : Component
+        {
+            Teleport(0, 4, 1);
+            return UnityEngine.Object.FindObjectsOfType<T>().Single();
+        }
+
         /// <summary>From the intro to a chosen level with the mech spawned at the campaign spawn.</summary>
         public void Campaign(int level, int character = 0)
         {

@@ -44,20 +44,13 @@ namespace Tests
         {
             Play play = new Play();
             play.Campaign(1);
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 1");
-            Assert.NotNull(Enemy());
-            Enemy().GetComponent<Health>().Hit(1000f);
+            play.Spawned<EnemyInfantry>().GetComponent<Health>().Hit(1000f);
             play.Do("wait 3");
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, -20);
-            play.Do("wait 6");
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 2");
+            play.Teleport(0, -20, 6);
+            play.Teleport(0, 4, 2);
             Assert.Null(Enemy());
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, -20);
-            play.Do("wait 7");
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 1.5");
+            play.Teleport(0, -20, 7);
+            play.Teleport(0, 4, 1.5f);
             Assert.NotNull(Enemy());
         }
 
@@ -66,11 +59,8 @@ namespace Tests
         {
             Play play = new Play();
             play.Campaign(1);
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 1");
-            GameObject enemy = Enemy();
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, -20);
-            play.Do("wait 1.5");
+            GameObject enemy = play.Spawned<EnemyInfantry>().gameObject;
+            play.Teleport(0, -20, 1.5f);
             Assert.False(enemy.activeSelf);
         }
     }
@@ -94,12 +84,10 @@ namespace Tests
         {
             Play play = new Play();
             play.Campaign(1);
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 2", "press Cloak", "wait 0.1", "release Cloak");
-            EnemyInfantry enemy = Object.FindObjectsOfType<EnemyInfantry>().Single();
+            EnemyInfantry enemy = play.Spawned<EnemyInfantry>();
+            play.Do("wait 1", "press Cloak", "wait 0.1", "release Cloak");
             float ammo = enemy.ammo;
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 6);
-            play.Do("wait 1");
+            play.Teleport(0, 6, 1);
             Assert.Equal(ammo, enemy.ammo);
             Play.Manager.localPlayer.GetComponent<MechPlayerController>().UnCloak();
             play.Do("wait 0.6");
@@ -121,12 +109,9 @@ namespace Tests
         {
             Play play = new Play();
             play.Campaign(2);
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 1");
-            EnemyTank tank = Object.FindObjectsOfType<EnemyTank>().Single();
+            EnemyTank tank = play.Spawned<EnemyTank>();
             Material tracks = tank.transform.FindChild("Model").FindChild("Tracks").GetComponent<Renderer>().material;
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 6.5f);
-            play.Do("wait 1.5");
+            play.Teleport(0, 6.5f, 1.5f);
             Assert.True(tank.transform.position.z < 8f);
             Assert.NotEqual(0f, tracks.GetTextureOffset("_MainTex").y);
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
@@ -143,11 +128,8 @@ namespace Tests
         {
             Play play = new Play();
             play.Campaign(3);
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 4);
-            play.Do("wait 1");
-            EnemyWalker walker = Object.FindObjectsOfType<EnemyWalker>().Single();
-            Play.Manager.localPlayer.transform.position = new Vector3(0, 0, 6.5f);
-            play.Do("wait 1.5");
+            EnemyWalker walker = play.Spawned<EnemyWalker>();
+            play.Teleport(0, 6.5f, 1.5f);
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
             walker.GetComponent<Health>().Hit(1500f);
             play.Do("wait 0.5");
