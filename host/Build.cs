@@ -37,7 +37,7 @@ namespace Host
         public static T Add<T>(GameObject gameObject, params object[] fields) where T : Component
         {
             T component = gameObject.GetComponent<T>();
-            if (component == null || typeof(T) == typeof(Component))
+            if (component == null)
             {
                 component = gameObject.AddComponent<T>();
             }
@@ -101,14 +101,6 @@ namespace Host
             if (typeof(Component).IsAssignableFrom(type) && value is GameObject gameObject)
             {
                 return gameObject.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
-            }
-            if (type == typeof(GameObject) && value is Component component)
-            {
-                return component.gameObject;
-            }
-            if (type == typeof(LayerMask) && value is int mask)
-            {
-                return (LayerMask)mask;
             }
             return System.Convert.ChangeType(value, type);
         }
