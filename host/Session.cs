@@ -13,8 +13,6 @@ namespace Host
 {
     public class Session
     {
-        const float FrameTime = 1f / 60f;
-
         /// <summary>Registers the scenes and prefabs, loads the main menu and lets the intro come up.</summary>
         public string Start()
         {
