@@ -38,8 +38,8 @@ namespace Host
             Add<Camera>(cameraObject);
             Add<CameraPosition>(cameraObject);
             Add<RenderDepth>(cameraObject);
-            Obj("HitPoint");
             GameObject hand = Obj("Hand", cameraObject, 0.2f, -0.3f, 0.3f);
+            Obj("HitPoint", hand);
             Add<RayCast_Pointer>(hand, "aimLayerMask", Solid, "aimLayerMaskNoGameObjects", GroundOnly, "TouchRightHand", hand);
             Add<FollowCamera>(Obj("SkyDome"), "OffSet", new Vector3(0, -1, 0));
             Add<Match_Position>(Obj("Horizon"));
@@ -226,8 +226,8 @@ namespace Host
             GameObject objectiveUi = Obj("HealthUI", objective, 0, 2.5f, 0);
             Add<Health>(objective, "health", 1000f, "maxHealth", 1000f, "UI", objectiveUi, "healthDisplayImage", Add<Image>(objectiveUi),
                 "explosion", Prefabs.Explosion, "aliveModel", objectiveModel, "faceCameraHit", Prefabs.HitNumber);
-            // A weak spot on top of the objective passes its hits on, doubled.
-            GameObject weakSpot = Obj("WeakSpot", objective, 0, 1.3f, 0);
+            // A weak spot on the objective's front, at the height of the mech's rounds, passes its hits on, doubled.
+            GameObject weakSpot = Obj("WeakSpot", objective, 0, 0, -0.6f);
             weakSpot.tag = "Enemy";
             Add<BoxCollider>(weakSpot, "size", new Vector3(0.4f, 0.4f, 0.4f));
             Add<Health>(weakSpot, "faceCameraHit", Prefabs.HitNumber);

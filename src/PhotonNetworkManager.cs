@@ -235,11 +235,11 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 			initialised = true;
 
 			OculusUserID = SystemInfo.deviceName;
-			OculusID = OculusUserID;
 			PhotonNetwork.playerName = OculusUserID;
 
 			Invoke("MenuIntro", 0.1f);
 		}
+		OculusID = OculusUserID;
 			
 		musicSource.clip = musicTracks[0];
 		musicSource.Play();

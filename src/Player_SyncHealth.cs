@@ -115,7 +115,7 @@ public class Player_SyncHealth : Photon.PunBehaviour
             }
             photonView.RPC(StaticStrings.Strings.SyncHealth, PhotonTargets.Others, health);
         }
-        if (photonView.isMine && Projection_Cylinder_Color.projectionCylinder != null)
+        if (mechPlayerController == PhotonNetworkManager.photonNetworkManager.localPlayer && Projection_Cylinder_Color.projectionCylinder != null)
             Projection_Cylinder_Color.projectionCylinder.Hit();
 
     }
@@ -135,7 +135,7 @@ public class Player_SyncHealth : Photon.PunBehaviour
             photonView.RPC(StaticStrings.Strings.SyncHealth, PhotonTargets.Others, health);
         }
 
-        if (photonView.isMine && Projection_Cylinder_Color.projectionCylinder != null)
+        if (mechPlayerController == PhotonNetworkManager.photonNetworkManager.localPlayer && Projection_Cylinder_Color.projectionCylinder != null)
             Projection_Cylinder_Color.projectionCylinder.Heal();
     }
 
@@ -165,7 +165,7 @@ public class Player_SyncHealth : Photon.PunBehaviour
             MapIndicator.SetActive(false);
 
         // The alive check stops KillPlayer from running again on later frames.
-        if (photonView.isMine && alive)
+        if (mechPlayerController == PhotonNetworkManager.photonNetworkManager.localPlayer && alive)
         {
             PhotonNetworkManager.photonNetworkManager.KillPlayer();
         }

@@ -29,6 +29,9 @@ public class Projectile : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // After a hit the round only shows its impact until it goes back to the pool.
+        if (impactPrefab.activeSelf)
+            return;
 
         // Despawning does not return, so the rest of this frame still runs.
         if (Vector3.Distance(origin, transform.position) > distance)
@@ -55,8 +58,8 @@ public class Projectile : MonoBehaviour
                     hit.collider.SendMessage(StaticStrings.Strings.Hit, power);
             }
                 
-             // Any other tagged hit stops the projectile and shows the impact, whether or not
-             // damage was sent.
+             // Any other tagged hit stops the projectile, shows the impact and returns it to the
+             // pool, whether or not damage was sent.
              ProjectileDestroy();
             
         }
@@ -70,5 +73,6 @@ public class Projectile : MonoBehaviour
     {
         projectilePrefab.SetActive(false);
         impactPrefab.SetActive(true);
+        LeanPool.Despawn(gameObject, 0.5f);
     }
 }

@@ -25,7 +25,6 @@ public class SceneTracker : MonoBehaviour {
 
     public void DestroySceneObjects()
     {
-        // Throws if UpdateList never ran, since sceneObjects is then null.
         if (sceneObjects.Length == 0)
             return;
 

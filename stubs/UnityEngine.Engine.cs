@@ -72,7 +72,6 @@ namespace UnityEngine
             public string method;
             public float due;
             public float repeat;
-            public int frame;
             public bool cancelled;
         }
         static List<InvokeEntry> invokes = new List<InvokeEntry>();
@@ -99,8 +98,8 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- frame loop
 
-        // One frame: time, scene loads that may activate, FixedUpdate, triggers, Start for the new,
-        // Update, scheduled actions, due Invokes, coroutines, agents move, LateUpdate, then destroys.
+        // One frame: time, scene loads that may activate, FixedUpdate and triggers (only while time runs),
+        // Start for the new, due Invokes, Update, scheduled actions, coroutines, agents move, LateUpdate, then destroys.
         public static void Frame(float deltaTime)
         {
             frame++;
@@ -111,12 +110,15 @@ namespace UnityEngine
 
             SceneManager.ActivatePendingLoads();
 
-            CallOnLive("FixedUpdate", true);
-            Triggers();
+            if (Time.delta > 0)
+            {
+                CallOnLive("FixedUpdate", true);
+                Triggers();
+            }
             StartNew();
+            RunInvokes();
             CallOnLive("Update", true);
             RunScheduled();
-            RunInvokes();
             RunCoroutines();
             NavMeshAgent.MoveAll(Time.delta);
             CallOnLive("LateUpdate", true);
@@ -756,7 +758,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
         {
-            invokes.Add(new InvokeEntry { target = target, method = method, due = Time.time + delay, repeat = repeat, frame = frame });
+            invokes.Add(new InvokeEntry { target = target, method = method, due = Time.time + delay, repeat = repeat });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
@@ -767,10 +769,11 @@ namespace UnityEngine
             invokes.RemoveAll(e => e.cancelled);
         }
 
-        // Due Invokes run in order of due time, at most once a frame each, never in the frame they were made.
+        // Due Invokes run in order of due time, at most once a frame each, before Update: one made in Awake,
+        // OnEnable or Start runs before the object's first Update, one made in Update before the next.
         static void RunInvokes()
         {
-            List<InvokeEntry> due = invokes.FindAll(e => e.frame < frame && e.due <= Time.time);
+            List<InvokeEntry> due = invokes.FindAll(e => e.due <= Time.time);
             due.Sort((a, b) => a.due.CompareTo(b.due));
             foreach (InvokeEntry e in due)
             {

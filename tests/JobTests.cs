@@ -116,8 +116,9 @@ namespace Tests
             play.Campaign(1);
             play.Do("axis Vertical 1", "wait 2.5", "axis Vertical 0", "wait 1.5");
             GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").Single(e => e.GetComponent<EnemyInfantry>() != null);
+            Assert.Equal(500f, enemy.GetComponent<Health>().health);
             Assert.True(Vector3.Distance(enemy.transform.position, new Vector3(0, 0, 8)) < 1.5f);
-            play.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
+            play.Do("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 1");
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
             Assert.True(enemy.transform.position.z < 7.2f);
             enemy.GetComponent<Health>().Hit(1000f);
@@ -186,6 +187,7 @@ namespace Tests
             Assert.NotNull(Play.Find("GuardBarrel0") ?? Play.Find("GuardBarrel1"));
             play.Do("wait 1");
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
+            Assert.InRange(guard.GetComponent<MechEnemyController>().ammo, 32f, 35f);
             Play.Manager.localPlayer.transform.position = new Vector3(0, 0, -6);
             play.Do("wait 8");
             Assert.True(Vector3.Distance(guard.transform.position, new Vector3(-6, 0, 6)) < 0.1f);
@@ -375,7 +377,9 @@ namespace Tests
             Assert.True(Play.Find("Rock2").GetComponent<Renderer>().enabled);
             Assert.False(Play.Find("Rock5").GetComponent<Renderer>().enabled);
             Assert.False(RayCast_Pointer.raycastPointer.hit);
-            Play.Find("Objective").transform.position = Play.Find("Hand").transform.position + new Vector3(0, 0, 2);
+            Transform hand = Play.Find("Hand").transform;
+            Assert.True(Vector3.Distance(hand.position + hand.forward * 4, Play.Find("HitPoint").transform.position) < 0.01f);
+            Play.Find("Objective").transform.position = hand.position + new Vector3(0, -0.6f, 2);
             play.Do("wait 0.1");
             Assert.Same(Play.Find("Objective").GetComponent<Collider>(), RayCast_Pointer.raycastPointer.hitObject);
             Play.Manager.localPlayer.transform.position = new Vector3(3, 0, 3);
@@ -430,7 +434,7 @@ namespace Tests
             Assert.InRange(Play.Find("Flyer").transform.position.y, 1.75f, 2.25f);
             Play.Manager.localPlayer.transform.position = new Vector3(-3, 0, 6);
             play.Do("wait 1");
-            Assert.NotEqual(Quaternion.identity, Play.Find("GuardWheel").transform.localRotation);
+            Assert.InRange(Play.Find("GuardWheel").transform.localRotation.x, -1f, -0.01f);
             Play.Find("Objective").GetComponent<Health>().Hit(1000f);
             play.Do("wait 0.3");
             Energy_Dome dome = Object.FindObjectsOfType<Energy_Dome>().Single();

@@ -80,6 +80,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ARoundHitsOnceDoubledOnTheWeakSpotAndGoesBackToThePool()
+        {
+            Play play = new Play();
+            play.Campaign(1);
+            play.Teleport(0, 9, 0.1f);
+            play.Do("press Fire", "wait 0.05", "release Fire", "wait 1.5");
+            Assert.Equal(29, Play.Manager.localPlayer.ammo);
+            Assert.Equal(500f, Play.Find("Objective").GetComponent<Health>().health);
+            Assert.Empty(Object.FindObjectsOfType<Projectile>());
+        }
+
+        [Fact]
         public void EnemyHoldsFireOnACloakedTargetAndFallsBackToReload()
         {
             Play play = new Play();
@@ -87,7 +99,7 @@ namespace Tests
             EnemyInfantry enemy = play.Spawned<EnemyInfantry>();
             play.Do("wait 1", "press Cloak", "wait 0.1", "release Cloak");
             float ammo = enemy.ammo;
-            play.Teleport(0, 6, 1);
+            play.Teleport(0, 6.5f, 1);
             Assert.Equal(ammo, enemy.ammo);
             Play.Manager.localPlayer.GetComponent<MechPlayerController>().UnCloak();
             play.Do("wait 0.6");
@@ -169,6 +181,18 @@ namespace Tests
             Player_SyncHealth health = Play.Manager.localPlayer.GetComponent<Player_SyncHealth>();
             health.TakeHit(100f);
             Assert.Equal(1000f, health.health);
+        }
+
+        [Fact]
+        public void TheGuardsDeathNeitherKillsNorFlashesTheLocalMech()
+        {
+            Play play = new Play();
+            play.Campaign(1);
+            Play.Find("Guard").SendMessage("Hit", 1000f);
+            play.Do("wait 0.1");
+            Assert.NotEqual(new Color(1, 0, 0, 1), Play.Find("EyeLeft").GetComponent<Camera>().backgroundColor);
+            Assert.True(Play.Manager.localPlayerAlive);
+            Assert.DoesNotContain("Mech Destroyed", play.Show());
         }
     }
 
@@ -297,6 +321,19 @@ namespace Tests
             play.Do("wait 0.1");
             Assert.Equal(7, PlayerPrefs.GetInt("EndlessBest"));
             Assert.Equal(7, DreamloService.GetScores("LeaderboardEndless").Single().score);
+        }
+
+        [Fact]
+        public void AfterNextGameTheClearedStageIsScoredUnderTheDeviceName()
+        {
+            Play play = new Play();
+            play.Campaign(1);
+            Play.Find("Objective").GetComponent<Health>().Hit(1000f);
+            play.Do("wait 0.5", "click NetworkManager NextGame", "wait 1.5", "click NetworkManager LoadLevel 2", "wait 1",
+                "click NetworkManager SelectCharacter 0", "click NetworkManager RespawnPlayer", "wait 2.5");
+            Play.Find("Objective").GetComponent<Health>().Hit(1000f);
+            play.Do("wait 0.5");
+            Assert.All(DreamloService.GetScores("leaderboard"), row => Assert.Equal(SystemInfo.deviceName, row.name));
         }
     }
 
