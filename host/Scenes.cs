@@ -220,7 +220,7 @@ namespace Host
             GameObject objective = Obj("Objective", null, 0, 0, 16);
             objective.tag = "Enemy";
             Add<PhotonView>(objective);
-            Add<BoxCollider>(objective, "size", new Vector3(1, 2, 1));
+            Add<BoxCollider>(objective, "size", new Vector3(1, 3, 1));
             GameObject objectiveModel = Obj("ObjectiveModel", objective);
             Mesh(objectiveModel);
             GameObject objectiveUi = Obj("HealthUI", objective, 0, 2.5f, 0);

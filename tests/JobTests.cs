@@ -379,9 +379,9 @@ namespace Tests
             Assert.False(RayCast_Pointer.raycastPointer.hit);
             Transform hand = Play.Find("Hand").transform;
             Assert.True(Vector3.Distance(hand.position + hand.forward * 4, Play.Find("HitPoint").transform.position) < 0.01f);
-            Play.Find("Objective").transform.position = hand.position + new Vector3(0, -0.6f, 2);
-            play.Do("wait 0.1");
+            play.Do("axis Vertical 1", "wait 11.5", "axis Vertical 0");
             Assert.Same(Play.Find("Objective").GetComponent<Collider>(), RayCast_Pointer.raycastPointer.hitObject);
+            Assert.Equal(15.5f, Play.Find("HitPoint").transform.position.z, 3);
             Play.Manager.localPlayer.transform.position = new Vector3(3, 0, 3);
             play.Do("wait 1");
             Assert.NotNull(Play.Find("LampLight"));
@@ -393,7 +393,7 @@ namespace Tests
             Assert.Equal(CustomShaders.sectionPoint, Play.Find("Indicator").transform.position);
             EnemyWalker walker = play.Spawned<EnemyWalker>();
             Assert.True(walker.GetComponentInChildren<Renderer>().enabled);
-            walker.transform.position = new Vector3(0, 0, 12);
+            walker.transform.position = new Vector3(0, 0, 8.6f);
             play.Do("wait 0.3");
             Assert.False(walker.GetComponentInChildren<Renderer>().enabled);
         }
