@@ -138,6 +138,8 @@ namespace Host
                 "healthDisplayImage", bar, "explosion", Explosion, "aliveModel", model, "dropBonus", RepairCrate,
                 "faceCameraHit", HitNumber, "HitIndicatorOffset", new Vector3(0, 1, 0));
             Add<Hide_If_Alpha_Character>(root, "extraObject", new MonoBehaviour[0], "colliders", new Collider[0], "lights", new Light[0]);
+            // The indicator sits at the section point and points toward its enemy.
+            Add<Enemy_3D_Indicator>(Obj("Indicator", root));
         }
 
         static void BuildInfantry(GameObject root)
@@ -162,8 +164,9 @@ namespace Host
             GameObject turret = Obj("Turret", model);
             GameObject muzzle0 = Obj("Muzzle", turret, 0.15f, 0, 0.6f);
             GameObject muzzle1 = Obj("Muzzle", turret, -0.15f, 0, 0.6f);
-            Mesh(muzzle0);
-            Mesh(muzzle1);
+            // Muzzle flashes show only while a shot fires.
+            Mesh(muzzle0).enabled = false;
+            Mesh(muzzle1).enabled = false;
             GameObject tracks = Obj("Tracks", model);
             Mesh(tracks);
             EnemyHealth(root, model, true, 1000f);
@@ -181,8 +184,9 @@ namespace Host
             GameObject turret = Obj("Turret", model);
             GameObject muzzle0 = Obj("Muzzle", turret, 0.2f, 0, 0.4f);
             GameObject muzzle1 = Obj("Muzzle", turret, -0.2f, 0, 0.4f);
-            Mesh(muzzle0);
-            Mesh(muzzle1);
+            // Muzzle flashes show only while a shot fires.
+            Mesh(muzzle0).enabled = false;
+            Mesh(muzzle1).enabled = false;
             EnemyHealth(root, model, false, 1500f);
             Add<EnemyWalker>(root, "turret", turret, "moveAudio", root, "projectilePrefab", EnemyGun, "muzzle", new[] { muzzle0, muzzle1 },
                 "shadowLayerMask", GroundOnly, "animator", animator, "weaponAmount", 40f, "ammo", 40f);

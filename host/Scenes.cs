@@ -275,7 +275,6 @@ namespace Host
             GameObject smoke = Obj("Chimney", null, -4, 0, 2);
             Add<ParticleSystem>(Obj("ChimneySmoke", smoke, 0, 2, 0));
             Add<Hide_Distance_Particle_System>(smoke);
-            Add<Enemy_3D_Indicator>(Obj("Indicator"));
             Add<FaceCamera>(Obj("Billboard", null, -2, 1, 6));
             Add<Rotate_Repeat>(Obj("Radar", null, 4, 0, 10), "rotationAxis", new Vector3(0, 90, 0));
             Add<RandomMove>(Obj("Drone", null, -5, 2, 10));

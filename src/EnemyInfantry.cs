@@ -91,8 +91,7 @@ public class EnemyInfantry: MonoBehaviour
             if(target == null)
             {
                 shoot = true;
-                // The destination is set only when a target is first taken. Nothing in this class
-                // moves it to the player again while the target stays set.
+                // The destination is set when a target is first taken; Refresh renews it.
                 navMeshAgent.SetDestination(PhotonNetworkManager.photonNetworkManager.localPlayer.transform.position);
                 navMeshAgent.Resume();
                 target = PhotonNetworkManager.photonNetworkManager.localPlayer.transform;
@@ -164,8 +163,8 @@ public class EnemyInfantry: MonoBehaviour
         if (Physics.Raycast(transform.position + new Vector3(0, 1, 0), -transform.up, out hit, 2, shadowLayerMask))
         { groundRotation = Quaternion.FromToRotation(Vector3.up, hit.normal); }
 
-        // The tilt multiplies on the right, so it is applied in the model's current local frame.
-        model.transform.rotation = model.transform.rotation * groundRotation;
+        // The tilt multiplies on the left, so it is applied in world space on top of the heading.
+        model.transform.rotation = groundRotation * model.transform.rotation;
 
         blood.transform.position = hit.point;
         blood.SetActive(true);
@@ -243,5 +242,9 @@ public class EnemyInfantry: MonoBehaviour
         // player.
         if (PhotonNetworkManager.photonNetworkManager.localPlayer != null)
         { distanceToPlayer = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(PhotonNetworkManager.photonNetworkManager.localPlayer.transform.position.x, PhotonNetworkManager.photonNetworkManager.localPlayer.transform.position.z)); }
+
+        // The chase path is renewed to the target, except during the reload's fallback.
+        if (target != null && !reloading && health.alive)
+        { navMeshAgent.SetDestination(target.position); }
     }
 }

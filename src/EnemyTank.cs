@@ -30,6 +30,7 @@ public class EnemyTank: MonoBehaviour
     [SerializeField] float weaponReload = 0.5f;
     [SerializeField] float weaponAmount = 100;
     [SerializeField] float weaponStrength = 20;
+    [SerializeField] float muzzleDelay = 0.1f;
     [SerializeField] float turretSpeed = 3f;
 
     [SerializeField] float activationDistance = 2f;
@@ -60,9 +61,9 @@ public class EnemyTank: MonoBehaviour
     }
     void OnEnable()
     {
-        // Refresh runs once per second after 0.2 s, so distance, ground tilt and the chase path
-        // update only at that rate.
-        InvokeRepeating(StaticStrings.Strings.Refresh, 0.2f, 1f);
+        // Refresh runs at once and then once per second, so distance, ground tilt and the chase
+        // path update only at that rate.
+        InvokeRepeating(StaticStrings.Strings.Refresh, 0, 1f);
         
         target = null;
         RaycastHit hit;
@@ -162,10 +163,16 @@ public class EnemyTank: MonoBehaviour
             particleFireSystem.transform.SetParent(muzzle[barrel].transform, false);
             particleFireSystem.Fire(weaponStrength);
             muzzle[barrel].enabled = true;
+            Invoke(StaticStrings.Strings.HideMuzzle, muzzleDelay);
             barrel++;
             if(barrel >= muzzle.Length)
             { barrel = 0; }
         }
+    }
+    void HideMuzzle()
+    {
+        foreach (Renderer flash in muzzle)
+        { flash.enabled = false; }
     }
     void Reload()
     {

@@ -33,6 +33,7 @@ public class EnemyWalker : MonoBehaviour
     [SerializeField] float weaponReload = 0.5f;
     [SerializeField] float weaponAmount = 100;
     [SerializeField] float weaponStrength = 20;
+    [SerializeField] float muzzleDelay = 0.1f;
     [SerializeField] float turretSpeed = 3f;
 
     [SerializeField] float activationDistance = 2.5f;
@@ -61,8 +62,8 @@ public class EnemyWalker : MonoBehaviour
     void OnEnable()
     {
         // The refresh interval comes from the Hide_If_Alpha.hideIfAlpha singleton, which must
-        // exist before this enables.
-        InvokeRepeating(StaticStrings.Strings.Refresh, 0.3f, Hide_If_Alpha.hideIfAlpha.refreshInterval);
+        // exist before this enables. The first Refresh runs before the first Update.
+        InvokeRepeating(StaticStrings.Strings.Refresh, 0, Hide_If_Alpha.hideIfAlpha.refreshInterval);
         target = null;
         RaycastHit hit;
         if (Physics.Raycast(transform.position + new Vector3(0, 0.2f, 0), -transform.up, out hit, 1, shadowLayerMask))
@@ -184,10 +185,16 @@ public class EnemyWalker : MonoBehaviour
             particleFireSystem.transform.SetParent(muzzle[barrel].transform, false);
             particleFireSystem.Fire(weaponStrength);
             muzzle[barrel].enabled = true;
+            Invoke(StaticStrings.Strings.HideMuzzle, muzzleDelay);
             barrel++;
             if(barrel >= muzzle.Length)
             { barrel = 0; }
         }
+    }
+    void HideMuzzle()
+    {
+        foreach (Renderer flash in muzzle)
+        { flash.enabled = false; }
     }
     void Reload()
     {
@@ -201,9 +208,9 @@ public class EnemyWalker : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
-        // This takes a target on contact regardless of activationDistance. Cloaked colliders count
-        // only while this component is enabled.
-        if (other.tag == StaticStrings.Strings.Player || (other.tag == StaticStrings.Strings.Cloaked && enabled))
+        // This takes a target on contact regardless of activationDistance, only while this
+        // component is enabled.
+        if ((other.tag == StaticStrings.Strings.Player || other.tag == StaticStrings.Strings.Cloaked) && enabled)
         {
             navMeshAgent.SetDestination(other.transform.position);
             target = other.transform;
@@ -237,5 +244,8 @@ public class EnemyWalker : MonoBehaviour
             distanceToPlayer = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(PhotonNetworkManager.photonNetworkManager.localPlayer.transform.position.x, PhotonNetworkManager.photonNetworkManager.localPlayer.transform.position.z));
         }
 
+        // The chase path is renewed to the target, except during the reload's fallback.
+        if (target != null && !reloading)
+        { navMeshAgent.SetDestination(target.position); }
     }  
 }

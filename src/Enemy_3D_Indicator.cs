@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Each frame, this object is placed at CustomShaders.sectionPoint.
+/// Each frame, this object is placed at CustomShaders.sectionPoint and turned toward the enemy
+/// that carries it.
 /// </summary>
 public class Enemy_3D_Indicator: MonoBehaviour
 {
@@ -11,6 +12,6 @@ public class Enemy_3D_Indicator: MonoBehaviour
 	}
 	void LateUpdate () 
     {
-        transform.rotation = Quaternion.LookRotation(transform.position - CustomShaders.sectionPoint);
+        transform.rotation = Quaternion.LookRotation(transform.parent.position - CustomShaders.sectionPoint);
     }
 }

@@ -42,12 +42,14 @@ public class GameCameraRigTrack : MonoBehaviour
     public void MatchRotation(Transform transformTarget)
     {
         autotarget = true;
+        timeAutoTarget = Time.unscaledTime;
         currentDirectionTarget = transformTarget.forward;
     }
 
     public void MatchVector(Vector3 directionVector)
     {
         autotarget = true;
+        timeAutoTarget = Time.unscaledTime;
         currentDirectionTarget = directionVector;
     }
 

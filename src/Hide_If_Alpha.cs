@@ -40,8 +40,7 @@ public class Hide_If_Alpha : MonoBehaviour
     /// </summary>
     public void Refresh()
     {
-        // Compared against a squared distance, so renderers show within the square root of this;
-        // an offset of 10 gives about 3.9 units.
+        // Renderers show within this flat distance of the section point.
         float viewRadius = CustomShaders.cullingOffset + 5.5f;
 
         for (int i = 0; i < renderers.Length; i++)
@@ -49,7 +48,7 @@ public class Hide_If_Alpha : MonoBehaviour
             // Destroyed renderers are skipped.
             if (renderers[i] != null)
             {
-                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).sqrMagnitude;
+                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).magnitude;
 
                 if (dist > viewRadius)
                 {
@@ -107,7 +106,7 @@ public class Hide_If_Alpha : MonoBehaviour
 
             if (renderers[i] != null)
             {
-                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).sqrMagnitude;
+                dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(centers[i].x, centers[i].z)).magnitude;
 
                 if (dist > viewRadius)
                 {

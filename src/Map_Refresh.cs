@@ -109,6 +109,17 @@ public class Map_Refresh : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Re-enabled after the first start, the map shares its objective texture and takes up its
+    /// foreground refresh again.
+    /// </summary>
+    void OnEnable(){
+        if (myCamera.targetTexture == FGRenderTexture){
+            ObjectiveRenderTexture = ObjectiveCamera.targetTexture;
+            StartCoroutine (Refresh());
+        }
+    }
+
     void OnDisable(){
         StopAllCoroutines();
         // Clears the shared static so other scripts don't keep using this texture after the map is

@@ -1544,6 +1544,10 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 
 	void OculusRoomCreated(Oculus.Platform.Message msg)
 	{
+		if(msg.IsError)
+		{
+			return;
+		}
 		oculusRoom = msg.GetRoom().ID;
 		
 		Oculus.Platform.Rooms.SetDescription(oculusRoom, PhotonNetwork.room.Name);

@@ -216,7 +216,7 @@ public class Player_SyncHealth : Photon.PunBehaviour
     void SyncHealth(float masterHealth)
     {
         lastHitTime = Time.time;
-        HitIndicator(masterHealth - health);
+        HitIndicator(health - masterHealth);
         health = masterHealth;
     }
 }

@@ -33,10 +33,11 @@ public class Projectile : MonoBehaviour
         if (impactPrefab.activeSelf)
             return;
 
-        // Despawning does not return, so the rest of this frame still runs.
+        // Past its range the round goes back to the pool and does nothing more this frame.
         if (Vector3.Distance(origin, transform.position) > distance)
         {
             LeanPool.Despawn(gameObject,0f);
+            return;
         }
 
 
@@ -47,9 +48,12 @@ public class Projectile : MonoBehaviour
         if (Physics.Raycast(transform.position, transform.forward, out hit, moveVel.magnitude * raycastAdvance, layerMask))
         {
 
-            // Untagged hits neither damage nor stop the shot, which stays in place that frame.
+            // Untagged hits neither damage nor stop the shot, which moves on through them.
             if (hit.collider.tag == StaticStrings.Strings.Untagged)
+            {
+                transform.position += moveVel;
                 return;
+            }
 
             if (hit.collider.tag == StaticStrings.Strings.Enemy || hit.collider.tag == StaticStrings.Strings.Player 
                                                                   || hit.collider.tag == StaticStrings.Strings.Cloaked 

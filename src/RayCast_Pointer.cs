@@ -44,8 +44,8 @@ public class RayCast_Pointer : MonoBehaviour {
         if (Physics.Raycast(startPoint, transform.forward, out hit, this.rayDistance, this.aimLayerMask))
         {
 
-            // Squared flat distance, compared against unsquared offsets below.
-            float dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(hit.point.x, hit.point.z)).sqrMagnitude;
+            // Flat distance of the hit from the section point.
+            float dist = (new Vector2(CustomShaders.sectionPoint.x, CustomShaders.sectionPoint.z) - new Vector2(hit.point.x, hit.point.z)).magnitude;
 
             if (dist > CustomShaders.cullingOffset + rayIgnoreDistance)
             {

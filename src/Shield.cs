@@ -21,11 +21,12 @@ public class Shield : MonoBehaviour {
     }
 
     /// <summary>
-    /// Showing the shield on enable, with nothing to hide it, keeps it visible until the first hit.
+    /// The shield flashes on enable as on a hit.
     /// </summary>
     void OnEnable()
     {
         EnableShield();
+        Invoke("DisableShield", visibleTime);
     }
 
     void EnableShield()
@@ -46,7 +47,8 @@ public class Shield : MonoBehaviour {
         if (audioSource != null)
             audioSource.Play();
 
-        // Each hit queues another hide, so the earliest pending hide ends overlapping flashes.
+        // Each hit restarts the hide, so overlapping flashes last visibleTime from the last hit.
+        CancelInvoke("DisableShield");
         Invoke("DisableShield", visibleTime);
 
     }

@@ -121,6 +121,8 @@ namespace Tests
             play.Do("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 1");
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
             Assert.True(enemy.transform.position.z < 7.2f);
+            play.Teleport(1.5f, Play.Manager.localPlayer.transform.position.z, 1);
+            Assert.True(enemy.transform.position.x > 0.3f);
             enemy.GetComponent<Health>().Hit(1000f);
             play.Do("wait 0.5");
             Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
@@ -140,6 +142,7 @@ namespace Tests
             Assert.Single(Object.FindObjectsOfType<FaceCameraHit>());
             play.Do("wait 1.1");
             Assert.False(objective.transform.FindChild("HealthUI").gameObject.activeSelf);
+            Assert.Null(Play.Find("ShieldMesh"));
             Play.Find("ShieldGenerator").SendMessage("Hit", 50f);
             Assert.True(Play.Find("ShieldMesh").activeSelf);
             objective.Hit(900f);
@@ -364,6 +367,14 @@ namespace Tests
             play.Do("click MapCamera TakeObjectiveTexture");
             Assert.Same(Map_Refresh.ObjectiveRenderTexture, Play.Find("MapObjective").GetComponent<RawImage>().texture);
             Assert.Equal(new Vector3(0, 0, 16), Play.Find("ObjectiveCamera").transform.position);
+            Assert.True(Play.Find("Rock5").GetComponent<Renderer>().enabled);
+            mapCamera.gameObject.SetActive(false);
+            play.Do("wait 0.2");
+            mapCamera.gameObject.SetActive(true);
+            renders = mapCamera.renderCount;
+            play.Do("wait 1", "click MapCamera TakeObjectiveTexture");
+            Assert.InRange(mapCamera.renderCount - renders, 8, 12);
+            Assert.NotNull(Play.Find("MapObjective").GetComponent<RawImage>().texture);
         }
 
         [Fact]
@@ -375,7 +386,7 @@ namespace Tests
             Assert.Equal(4f, CustomShaders.cullingOffset, 3);
             Assert.True(Shader.IsKeywordEnabled("CLIP_SPHERE"));
             Assert.True(Play.Find("Rock2").GetComponent<Renderer>().enabled);
-            Assert.False(Play.Find("Rock5").GetComponent<Renderer>().enabled);
+            Assert.True(Play.Find("Rock5").GetComponent<Renderer>().enabled);
             Assert.False(RayCast_Pointer.raycastPointer.hit);
             Transform hand = Play.Find("Hand").transform;
             Assert.True(Vector3.Distance(hand.position + hand.forward * 4, Play.Find("HitPoint").transform.position) < 0.01f);
@@ -390,12 +401,14 @@ namespace Tests
             Assert.False(Play.Find("Rock2").GetComponent<Renderer>().enabled);
             Assert.Null(Play.Find("LampLight"));
             Assert.False(Play.Find("ChimneySmoke").GetComponent<ParticleSystem>().isPlaying);
-            Assert.Equal(CustomShaders.sectionPoint, Play.Find("Indicator").transform.position);
             EnemyWalker walker = play.Spawned<EnemyWalker>();
             Assert.True(walker.GetComponentInChildren<Renderer>().enabled);
-            walker.transform.position = new Vector3(0, 0, 8.6f);
+            walker.transform.position = Play.Manager.localPlayer.transform.position + new Vector3(1.5f, 0, 4.4f);
             play.Do("wait 0.3");
             Assert.False(walker.GetComponentInChildren<Renderer>().enabled);
+            Transform indicator = walker.transform.FindChild("Indicator");
+            Assert.Equal(CustomShaders.sectionPoint, indicator.position);
+            Assert.True(Vector3.Angle(indicator.forward, walker.transform.position - CustomShaders.sectionPoint) < 1f);
         }
 
         [Fact]
@@ -420,6 +433,11 @@ namespace Tests
             Assert.False(Play.Find("Compass").GetComponent<SpriteRenderer>().enabled);
             play.Do("click NetworkManager GameMenu", "axis HorizontalR 1", "wait 0.5", "axis HorizontalR 0", "click CameraRig ResetCamera");
             Assert.Equal(Quaternion.identity, GameCameraRigTrack.instance.transform.rotation);
+            GameCameraRigTrack.instance.MatchVector(Vector3.right);
+            play.Do("wait 0.2");
+            Assert.True(Vector3.Angle(Vector3.right, GameCameraRigTrack.instance.transform.forward) > 45f);
+            play.Do("wait 0.4");
+            Assert.True(Vector3.Angle(Vector3.right, GameCameraRigTrack.instance.transform.forward) < 1f);
         }
 
         [Fact]

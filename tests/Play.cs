@@ -58,10 +58,11 @@ namespace Tests
             Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        /// <summary>Brings the mech within range of the north spawner and returns the enemy it spawns.</summary>
+        /// <summary>Brings the mech 3.5 units south of the north spawner, wherever its last enemy left it, and returns the enemy it spawns.</summary>
         public T Spawned<T>() where T : Component
         {
-            Teleport(0, 4, 1);
+            Vector3 spawner = Find("SpawnerNorth").transform.position;
+            Teleport(spawner.x, spawner.z - 3.5f, 1);
             return UnityEngine.Object.FindObjectsOfType<T>().Single();
         }
 

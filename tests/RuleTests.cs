@@ -92,6 +92,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ARoundPassesThroughUntaggedBodiesAndGoesBackToThePool()
+        {
+            Play play = new Play();
+            play.Campaign(1);
+            Play.Find("Objective").tag = "Untagged";
+            Play.Find("WeakSpot").tag = "Untagged";
+            play.Teleport(0, 9, 0.1f);
+            play.Do("press Fire", "wait 0.05", "release Fire", "wait 1.5");
+            Assert.Equal(1000f, Play.Find("Objective").GetComponent<Health>().health);
+            Assert.Empty(Object.FindObjectsOfType<Projectile>());
+        }
+
+        [Fact]
         public void EnemyHoldsFireOnACloakedTargetAndFallsBackToReload()
         {
             Play play = new Play();
@@ -128,10 +141,18 @@ namespace Tests
             Assert.NotEqual(0f, tracks.GetTextureOffset("_MainTex").y);
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
             Renderer[] muzzles = tank.GetComponentsInChildren<Renderer>().Where(r => r.name == "Muzzle").ToArray();
-            Assert.All(muzzles, m => Assert.True(m.enabled));
+            bool[] flashed = new bool[muzzles.Length];
+            for (int frame = 0; frame < 30; frame++)
+            {
+                play.Do("wait 0.016");
+                for (int i = 0; i < muzzles.Length; i++)
+                    flashed[i] |= muzzles[i].enabled;
+            }
+            Assert.All(flashed, Assert.True);
             tank.GetComponent<Health>().Hit(1000f);
             play.Do("wait 0.2");
             Assert.False(tank.gameObject.activeSelf);
+            Assert.All(muzzles, m => Assert.False(m.enabled));
             Assert.Equal(1, Stage_Clear.stageClear.killedEnemies);
         }
 
