@@ -213,7 +213,7 @@ public class Health : MonoBehaviour
                 UI.SetActive(true);
                 // Each hit schedules another hide after healthShowTime (1 s); hides scheduled
                 // earlier are not cancelled.
-                base.Invoke(StaticStrings.Strings.HideHealth, healthShowTime);
+                Invoke(StaticStrings.Strings.HideHealth, healthShowTime);
                 // Fill is the remaining fraction; 250 of 1000 gives 0.25.
                 healthDisplayImage.fillAmount = health / maxHealth;
             }

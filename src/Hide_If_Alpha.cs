@@ -56,9 +56,7 @@ public class Hide_If_Alpha : MonoBehaviour
                 }
                 else
                 {
-                    {
-                        renderers[i].enabled = true;
-                    }
+                    renderers[i].enabled = true;
                 }
             }
 
@@ -114,9 +112,7 @@ public class Hide_If_Alpha : MonoBehaviour
                 }
                 else
                 {
-                    {
-                        renderers[i].enabled = true;
-                    }
+                    renderers[i].enabled = true;
                 }
             }
 

@@ -9,9 +9,9 @@ public class LinkDestroy : MonoBehaviour
 	{
 		// Skipped when timeScale is below 0.9, so paused or slowed play never plays the sound or
 		// destroys linked objects.
-		if (!(Time.timeScale < 0.9f))
+		if (Time.timeScale >= 0.9f)
 		{
-			if ((bool)PhotonNetworkManager.photonNetworkManager.MENU_GAMEPLAY)
+			if (PhotonNetworkManager.photonNetworkManager.MENU_GAMEPLAY != null)
 			{
 				UI_Sounds.uiSounds.ObjectiveDestroyed();
 			}
@@ -21,7 +21,7 @@ public class LinkDestroy : MonoBehaviour
 				// skipped.
 				if (linkedObject[i] != null)
 				{
-					Object.Destroy(linkedObject[i]);
+					Destroy(linkedObject[i]);
 				}
 			}
 		}

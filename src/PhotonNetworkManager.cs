@@ -393,7 +393,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 			}
 			else
 			{
-				mobileLeaderBoard.AddScore(SystemInfo.deviceName, (int)Mathf.RoundToInt(score));
+				mobileLeaderBoard.AddScore(SystemInfo.deviceName, Mathf.RoundToInt(score));
 			}
 		}
 
@@ -405,7 +405,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 			}
 			else
 			{
-				mobileMultiBoard.AddScore(SystemInfo.deviceName, (int)Mathf.RoundToInt(score));
+				mobileMultiBoard.AddScore(SystemInfo.deviceName, Mathf.RoundToInt(score));
 			}
 		}
 		

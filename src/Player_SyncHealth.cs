@@ -146,7 +146,7 @@ public class Player_SyncHealth : Photon.PunBehaviour
     {
         lastHitTime = Time.time;
         health = maxHealth;
-        base.enabled = true;
+        enabled = true;
         if(MapIndicator != null)
         MapIndicator.SetActive(true);
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         // A destroyed object compares equal to null, like in the engine.
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public static bool operator ==(Object a, Object b)
         {
             bool an = IsNull(a), bn = IsNull(b);
