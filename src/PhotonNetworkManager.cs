@@ -1424,12 +1424,12 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 				if(Map_Refresh.mapRefresh.objective.activeSelf)
 				{
 					var objPos = Map_Refresh.mapRefresh.objective.transform.position;
-					var objPla = localPlayer.transform.position;
+					var playerPos = localPlayer.transform.position;
 
 					objPos.y = 0;
-					objPla.y = 0;
+					playerPos.y = 0;
 
-					GameCameraRigTrack.instance.MatchVector((objPos - objPla));
+					GameCameraRigTrack.instance.MatchVector(objPos - playerPos);
 				}
 			}
 			else
