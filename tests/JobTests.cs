@@ -1,4 +1,4 @@
-// One short test a job (GAPS.md section 6), played through the host's scenes and commands.
+// One short test a job, played through the host's scenes and commands.
 using System.Linq;
 using Host;
 using UnityEngine;
