@@ -130,7 +130,7 @@ namespace Host
             root.tag = "Enemy";
             // Enemies are the master client's, like every view placed by the game rather than a player.
             Add<PhotonView>(root);
-            Add<NavMeshAgent>(root, "speed", 0.8f);
+            Add<NavMeshAgent>(root, "speed", 0.8f, "stoppingDistance", 1f);
             Add<AudioSource>(root);
             GameObject ui = Obj("HealthUI", root, 0, 1.2f, 0);
             Image bar = Add<Image>(ui);

@@ -118,9 +118,10 @@ namespace Tests
             GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").Single(e => e.GetComponent<EnemyInfantry>() != null);
             Assert.Equal(500f, enemy.GetComponent<Health>().health);
             Assert.True(Vector3.Distance(enemy.transform.position, new Vector3(0, 0, 8)) < 1.5f);
-            play.Do("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 1");
+            play.Do("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 3");
             Assert.True(Play.Manager.localPlayer.GetComponent<Player_SyncHealth>().health < 1000f);
-            Assert.True(enemy.transform.position.z < 7.2f);
+            Assert.Equal(500f, enemy.GetComponent<Health>().health);
+            Assert.InRange(Vector3.Distance(enemy.transform.position, Play.Manager.localPlayer.transform.position), 0.7f, 1.1f);
             play.Teleport(1.5f, Play.Manager.localPlayer.transform.position.z, 1);
             Assert.True(enemy.transform.position.x > 0.3f);
             enemy.GetComponent<Health>().Hit(1000f);

@@ -117,6 +117,7 @@ namespace Tests
             Play.Manager.localPlayer.GetComponent<MechPlayerController>().UnCloak();
             play.Do("wait 0.6");
             Assert.True(enemy.ammo < ammo);
+            play.Teleport(0, 5.7f, 1);
             enemy.ammo = 1;
             play.Do("wait 0.3");
             Vector3 reloading = enemy.transform.position;
